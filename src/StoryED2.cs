@@ -201,7 +201,7 @@ public class StoryED2 : StoryED {
 			fadeInTextChange(texts[16]);
 			break;
 		case 19:
-			gcGm.setOneShot("thumder");
+			gcGm.setOneShot("thunder");
 			StartCoroutine("waitForBreathSE");
 			fadeInTextChange(texts[17]);
 			break;
