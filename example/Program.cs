@@ -2,7 +2,6 @@
 // and the engine would, and prints what the screen shows after each step.
 //   dotnet run --project example -- SCENE [gallery]
 using System;
-using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -37,18 +36,11 @@ public static class Program {
 	/// bOnlyChanged a step that played and changed nothing prints nothing.
 	/// </summary>
 	private static void step (string strStep, Action act, bool bOnlyChanged = false) {
-		TextWriter twOut = Console.Out;
-		StringWriter swSounds = new StringWriter ();
-		Console.SetOut (swSounds);
-		try {
-			act ();
-		} finally {
-			Console.SetOut (twOut);
-		}
+		string strSounds = Scenes.played (act);
 		string strScreen = screen ();
-		if (!bOnlyChanged || strScreen != strLastScreen || swSounds.ToString () != string.Empty) {
+		if (!bOnlyChanged || strScreen != strLastScreen || strSounds != string.Empty) {
 			Console.WriteLine ("== " + strStep + " (" + Engine.fTime.ToString ("0.0") + " s)");
-			Console.Write (swSounds.ToString () + strScreen);
+			Console.Write (strSounds + strScreen);
 		}
 		strLastScreen = strScreen;
 	}

@@ -62,6 +62,21 @@ public static class Scenes {
 	}
 
 	/// <summary>
+	/// What the stand-ins print (the sounds played) while the action runs.
+	/// </summary>
+	public static string played (Action act) {
+		System.IO.TextWriter twOut = Console.Out;
+		System.IO.StringWriter swSounds = new System.IO.StringWriter ();
+		Console.SetOut (swSounds);
+		try {
+			act ();
+		} finally {
+			Console.SetOut (twOut);
+		}
+		return swSounds.ToString ();
+	}
+
+	/// <summary>
 	/// Waits as a player would until the button takes the tap.
 	/// </summary>
 	public static void tapWhenReady (GameObject goButton) {
