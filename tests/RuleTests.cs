@@ -13,7 +13,6 @@ public class RuleTests {
 	public void BtnMngSendsUpwardsFromTheButtonOrToTheManagerWithItsArguments () {
 		Scenes.manager ();
 		StoryLv01_01 story = Scenes.story (true);
-		Scenes.gcGm.bGalleryOn = true;
 
 		Scenes.tap (story.transform.FindChild ("Next").gameObject);
 		Assert.Equal ("text01", story.transform.FindChild ("TextBox/Text").GetComponent<UILabel> ().text);
