@@ -127,6 +127,18 @@ namespace UnityEngine {
 		/// takes a message that carries a value.
 		/// </summary>
 		public void SendMessage (string methodName, object value = null) {
+			if (!deliver (methodName, value)) {
+				Debug.Log ("SendMessage " + methodName + " has no receiver on " + name);
+			}
+		}
+
+		public void SendMessageUpwards (string methodName, object value = null) {
+			for (Transform tr = transform; tr != null; tr = tr.parent) {
+				tr.gameObject.deliver (methodName, value);
+			}
+		}
+
+		private bool deliver (string methodName, object value) {
 			bool bReceived = false;
 			foreach (Component c in lstComponents.ToList ()) {
 				MethodInfo mi = Engine.findMethod (c.GetType (), methodName);
@@ -135,20 +147,7 @@ namespace UnityEngine {
 					bReceived = true;
 				}
 			}
-			if (!bReceived) {
-				Debug.Log ("SendMessage " + methodName + " has no receiver on " + name);
-			}
-		}
-
-		public void SendMessageUpwards (string methodName, object value = null) {
-			for (Transform tr = transform; tr != null; tr = tr.parent) {
-				foreach (Component c in tr.gameObject.lstComponents.ToList ()) {
-					MethodInfo mi = Engine.findMethod (c.GetType (), methodName);
-					if (mi != null && c) {
-						Engine.invoke (c, mi, value);
-					}
-				}
-			}
+			return bReceived;
 		}
 	}
 
