@@ -199,10 +199,7 @@ public static class Program {
 			});
 			GameObject goNext = ed.transform.FindChild ("Next").gameObject;
 			for (int i = 1; i <= 15; i++) {
-				step ("tap Next " + i, () => {
-					Scenes.tapWhenReady (goNext);
-					Engine.Advance (1.2f);
-				});
+				step ("tap Next " + i, () => Scenes.tapNext (goNext));
 			}
 			step ("tap Next once more", () => Scenes.tap (goNext));
 		}
@@ -213,10 +210,7 @@ public static class Program {
 		step ("ending " + iNo + " opens" + (bGallery ? " from the gallery" : string.Empty), () => goED = Scenes.ending (iNo, bGallery).gameObject);
 		GameObject goNext = goED.transform.FindChild ("Next").gameObject;
 		for (int i = 1; goED && i <= 30; i++) {
-			step ("tap Next " + i, () => {
-				Scenes.tapWhenReady (goNext);
-				Engine.Advance (1.2f);
-			});
+			step ("tap Next " + i, () => Scenes.tapNext (goNext));
 		}
 	}
 

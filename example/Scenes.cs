@@ -77,12 +77,13 @@ public static class Scenes {
 	}
 
 	/// <summary>
-	/// Waits as a player would until the button takes the tap.
+	/// Waits as a player would until Next takes the tap, then lets the page's fades run (1.2 s).
 	/// </summary>
-	public static void tapWhenReady (GameObject goButton) {
-		for (int i = 0; i < 100 && !tap (goButton); i++) {
+	public static void tapNext (GameObject goNext) {
+		for (int i = 0; i < 100 && !tap (goNext); i++) {
 			Engine.Advance (0.1f);
 		}
+		Engine.Advance (1.2f);
 	}
 
 	/// <summary>

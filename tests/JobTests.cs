@@ -13,8 +13,7 @@ public class JobTests {
 
 	private static void tapNext (Component c, int iTaps) {
 		for (int i = 0; i < iTaps; i++) {
-			Scenes.tapWhenReady (c.transform.FindChild ("Next").gameObject);
-			Engine.Advance (1.2f);
+			Scenes.tapNext (c.transform.FindChild ("Next").gameObject);
 		}
 	}
 
