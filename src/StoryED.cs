@@ -20,6 +20,8 @@ public class StoryED : MonoBehaviour {
 
 	protected BtnMng bm;
 	protected int iTapNo;
+	// Set while thunder or a shake keeps Next off past the 0.8 s press.
+	protected bool bNextBlocked;
 
 	protected GameMng gcGm;
 	protected PPMng gcPP;
@@ -31,7 +33,7 @@ public class StoryED : MonoBehaviour {
 		getObj();
 	}
 	
-	void Start () {
+	protected virtual void Start () {
 		AdsManager.instance.ctrlShowBanner(1, false);
 		AdsManager.instance.ctrlShowIcon(1, false);
 	}
@@ -73,7 +75,7 @@ public class StoryED : MonoBehaviour {
 		twsObj.enabled = false;
 		twsObj.ResetToBeginning();
 		colorChange(uisNext, true);
-		bcNext.enabled = true;
+		bcNext.enabled = !bNextBlocked;
 	}
 
 	protected void fadeInImageChange(string spriteName) {
@@ -131,12 +133,14 @@ public class StoryED : MonoBehaviour {
 	protected void shakeImage() {
 		// Next stays off for the 1 s before the shake starts.
 		bcNext.enabled = false;
+		bNextBlocked = true;
 		StartCoroutine("waitForShakeImage");
 	}
 
 	IEnumerator waitForShakeImage() {
 		yield return new WaitForSeconds(1.0f);
 		iTween.ShakePosition(goImg, iTween.Hash("x", -0.02f));
+		bNextBlocked = false;
 		bcNext.enabled = true;
 	}
 

@@ -25,7 +25,8 @@ public class StoryED1 : StoryED {
 		"守りたかっただけなのに…"
 	};
 
-	void Start() {
+	protected override void Start() {
+		base.Start ();
 		twaWhite = goWhite.GetComponent<TweenAlpha>();
 
 		// Next stays off through the flashes: 1 + 1 + 0.3 + 0.4 + 0.3 = 3.0 s.

@@ -46,7 +46,8 @@ public class StoryED2 : StoryED {
 		"ここで静かに暮らそう…\nこの子が誰にも見つからないように…"
 	};
 
-	void Start () {
+	protected override void Start () {
+		base.Start ();
 		twaWhite	= goWhite.GetComponent<TweenAlpha>();
 		asRain		= goRain.GetComponent<AudioSource>();
 
@@ -105,9 +106,7 @@ public class StoryED2 : StoryED {
 		} else if (vol == "DOWN") {
 			asRain.volume = 1f;
 			iTween.AudioTo (goRain, 0f, 1f, 5f);
-			yield return new WaitForSeconds (2f);
-			// The object is turned off after 2 seconds, before the 5 second fade finishes, so rain
-			// stops abruptly.
+			yield return new WaitForSeconds (5f);
 			goRain.SetActive (false);
 		}
 	}
@@ -246,6 +245,7 @@ public class StoryED2 : StoryED {
 	private void thunder () {
 		goWhite.GetComponent<AudioSource>().Play ();
 		bcNext.enabled = false;
+		bNextBlocked = true;
 		colorChange (uisNext, false);
 		StartCoroutine ("waitForThunder");
 	}
@@ -268,13 +268,14 @@ public class StoryED2 : StoryED {
 		twaWhite.ResetToBeginning ();	twaWhite.Play();
 
 		yield return new WaitForSeconds (0.3f);
+		bNextBlocked = false;
 		bcNext.enabled = true;
 		colorChange (uisNext, true);
 	}
 
 	/// <summary>
-	/// Steps rain alpha from 60 down to 5 in six 0.1 second steps, then hides the rain after 0.6
-	/// seconds.
+	/// Steps rain alpha from 60 down to 5 in six 0.1 second steps, then hides the rain particles
+	/// after 0.6 seconds.
 	/// </summary>
 	private IEnumerator waitForRainColorFadeIn () {
 		psRainParticle.startColor = new Color32(255, 255, 255, 60);
@@ -289,7 +290,7 @@ public class StoryED2 : StoryED {
 		yield return new WaitForSeconds (0.1f);
 		psRainParticle.startColor = new Color32(255, 255, 255, 5);
 		yield return new WaitForSeconds (0.1f);
-		goRain.SetActive(false);
+		psRainParticle.gameObject.SetActive(false);
 
 	}
 }

@@ -24,7 +24,8 @@ public class StoryED3 : StoryED {
 		"こうして赤ずきんと狼は\n森の奥でいつまでも\n幸せに暮らしました"
 	};
 	
-	void Start () {
+	protected override void Start () {
+		base.Start ();
 		twaWhite	= goWhite.GetComponent<TweenAlpha>();
 
 		firstScene ();
@@ -125,6 +126,7 @@ public class StoryED3 : StoryED {
 	private void thunder () {
 		goWhite.GetComponent<AudioSource>().Play ();
 		bcNext.enabled = false;
+		bNextBlocked = true;
 		colorChange (uisNext, false);
 		StartCoroutine ("waitForThunder");
 	}
@@ -148,6 +150,7 @@ public class StoryED3 : StoryED {
 		twaWhite.ResetToBeginning ();	twaWhite.Play();
 		
 		yield return new WaitForSeconds (0.3f);
+		bNextBlocked = false;
 		bcNext.enabled = true;
 		colorChange (uisNext, true);
 	}

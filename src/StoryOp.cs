@@ -111,9 +111,8 @@ public class StoryOp : MonoBehaviour {
 		} else if(vol == "DOWN"){
 			asRain.volume = 1f;
 			iTween.AudioTo(goRain,0f,1f,5f);
-			// The object is turned off after 2 seconds while the 5 second fade is still running,
-			// so the rain cuts out at about 60% volume.
-			yield return new WaitForSeconds(2f);
+			// The object is turned off once the 5 second fade has run.
+			yield return new WaitForSeconds(5f);
 			goRain.SetActive(false);
 		}
 	}
@@ -128,7 +127,7 @@ public class StoryOp : MonoBehaviour {
 	//雨パーティクルカラー管理
 	IEnumerator waitForRainColorFadeIn(){
 		// Steps alpha from 60 down to 5 in 0.1 second steps, about 0.6 seconds in all, then turns
-		// off goRain.
+		// off the rain particles.
 		psRainParticle.startColor = new Color32(255,255,255,60);
 		yield return new WaitForSeconds(0.1f);
 		psRainParticle.startColor = new Color32(255,255,255,50);
@@ -142,7 +141,7 @@ public class StoryOp : MonoBehaviour {
 		psRainParticle.startColor = new Color32(255,255,255,5);
 		yield return new WaitForSeconds(0.1f);
 		//最後に消して終了
-		goRain.SetActive(false);
+		psRainParticle.gameObject.SetActive(false);
 	}
 
 	IEnumerator waitForTapNext () {

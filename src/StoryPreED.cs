@@ -25,7 +25,8 @@ public class StoryPreED : StoryED {
 
 	private	string[]	texts;		//エンディングゲーム後テキストデータ
 
-	void Start () {
+	protected override void Start () {
+		base.Start ();
 		//テキスト初期化
 		texts = new string[14];
 		texts[0] = "赤ずきんは、ある日私に言った\n「外に出てみたい」";
@@ -157,6 +158,7 @@ public class StoryPreED : StoryED {
 	void thunder(){
 		// Turned back on only at the end of waitForThunder, about 3 seconds later.
 		bcNext.enabled = false;
+		bNextBlocked = true;
 		StartCoroutine("waitForThunder");
 	}
 
@@ -181,6 +183,7 @@ public class StoryPreED : StoryED {
 		twaWhite.ResetToBeginning();
 		twaWhite.Play();
 		yield return new WaitForSeconds(0.3f);
+		bNextBlocked = false;
 		bcNext.enabled = true;
 	}
 

@@ -104,7 +104,7 @@ public class TextChange : MonoBehaviour
             uilObj.text = "End";
 
 			//ギャラリーからきたら
-			if(gameObject.name.Substring(0,7) == "StoryLv" && gcGm.bGalleryOn){
+			if(gameObject.name.StartsWith("StoryLv") && gcGm.bGalleryOn){
 				Debug.Log("Lasttttttt");
 				goClose = gameObject.transform.FindChild("Close").gameObject;
 				string	retGalleryMode = goClose.GetComponent<BtnMng>().strArrArg[2];

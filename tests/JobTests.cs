@@ -139,6 +139,13 @@ public class JobTests {
 		Assert.Contains ("cancel", Scenes.played (() => Scenes.tap (tc.gameObject)));
 		Assert.True (tc == null);
 		Assert.Null (popUpOnPanel ());
+
+		// A name shorter than "StoryLv" closes at the End row too.
+		tc = Scenes.text (false);
+		tc.gameObject.name = "Story";
+		tc.awakeSerif ("End");
+		Scenes.tap (tc.gameObject);
+		Assert.True (tc == null);
 	}
 
 	[Fact]
@@ -190,7 +197,9 @@ public class JobTests {
 	public void EndingIsMarkedDoneAndItsLastTapResetsTheGame (int iNo, int iTaps, string strLastBgm) {
 		Scenes.manager ();
 		Scenes.gcPP.setPPAddMoney ();
+		AdsManager.instance.ctrlShowBanner (1, true);
 		StoryED ed = Scenes.ending (iNo, false);
+		Assert.False (AdsManager.instance.bShowBanner);
 		Assert.Equal (1, PlayerPrefs.GetInt ("CompEnd0" + iNo));
 		Assert.Equal ("StoryED" + iNo + "Now", PlayerPrefs.GetString ("EndingState"));
 		Assert.False (ed.transform.FindChild ("Cancel").gameObject.activeSelf);
