@@ -107,8 +107,8 @@ public class StoryPreED : StoryED {
 			break;
 			case 6: gcGm.setOneShot("moya"); goSmogs.SetActive(true);  fadeInTextChange(texts[6]); 
 			break;
-			// Started by name, so the coroutine name waitForWalsSE must stay spelled the same.
-			case 7: StartCoroutine("waitForWalsSE"); fadeInImageChange("ED04"); fadeInTextChange(texts[7]); 
+			// Started by name, so a rename of waitForWalkSE must change this string too.
+			case 7: StartCoroutine("waitForWalkSE"); fadeInImageChange("ED04"); fadeInTextChange(texts[7]); 
 			break;
 			// thunder turns off the next button until its flashes finish, so taps cannot skip
 			// ahead during the effect.
@@ -162,7 +162,7 @@ public class StoryPreED : StoryED {
 		StartCoroutine("waitForThunder");
 	}
 
-	IEnumerator waitForWalsSE(){
+	IEnumerator waitForWalkSE(){
 		iTween.AudioTo(goWalkSound,0f,1f,3f);
 		yield return new WaitForSeconds(3f);
 		goWalkSound.SetActive(false);
