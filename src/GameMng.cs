@@ -95,7 +95,7 @@ public class GameMng : MonoBehaviour {
 	/// </summary>
 	public void openPopUp (string[] args) {
 		GameObject goPopUp = (GameObject)Instantiate (Resources.Load ("Prefabs/" + args[0]));
-		MyLibrary.MyMethod.setParrent (ref goPopUp, ref goPanel2, Vector3.one, Vector3.zero, "UI");
+		MyLibrary.MyMethod.setParent (ref goPopUp, ref goPanel2, Vector3.one, Vector3.zero, "UI");
 		goPopUp.SetActive (true);
 	}
 

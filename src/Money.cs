@@ -55,7 +55,7 @@ public class Money : MonoBehaviour {
 	private void generateParticle(){
 		GameObject goGenPart = (GameObject)Instantiate(gcGame.goCoinParticle);
 		
-		MyLibrary.MyMethod.setParrent(ref goGenPart, ref gcGame.goPanel2, Vector3.one, this.gameObject.transform.localPosition, "Under");
+		MyLibrary.MyMethod.setParent(ref goGenPart, ref gcGame.goPanel2, Vector3.one, this.gameObject.transform.localPosition, "Under");
 		goGenPart.SetActive(true);
 
 		ParticleSystem ps = goGenPart.GetComponent<ParticleSystem>();

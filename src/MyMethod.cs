@@ -8,7 +8,7 @@ namespace MyLibrary {
 		/// <summary>
 		/// Puts the child under the parent with the given scale, local position and layer.
 		/// </summary>
-		public static void setParrent (ref GameObject goChild, ref GameObject goParent, Vector3 v3Scale, Vector3 v3Position, string strLayerName) {
+		public static void setParent (ref GameObject goChild, ref GameObject goParent, Vector3 v3Scale, Vector3 v3Position, string strLayerName) {
 			goChild.transform.parent		= goParent.transform;
 			goChild.transform.localScale	= v3Scale;
 			goChild.transform.localPosition	= v3Position;
