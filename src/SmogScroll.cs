@@ -30,8 +30,7 @@ public class SmogScroll : MonoBehaviour {
 		// Only the first pass waits a random 0 to 10 seconds, so several smoke objects start out
 		// of step.
 		if (firstFlg) {
-			float	fInterval	= Random.Range (0f, 10f);
-			yield return new WaitForSeconds(fInterval);
+			yield return new WaitForSeconds(Random.Range (0f, 10f));
 			firstFlg		= false;
 		}
 
