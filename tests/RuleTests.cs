@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// The rules the jobs rest on: BtnMng's two targets, the CSV loader and PPMng's saved data.
+/// The rules the scenes rest on: BtnMng's two targets, the CSV loader and PPMng's saved data.
 /// </summary>
 public class RuleTests {
 	[Fact]

@@ -3,10 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, each through the scene as the example builds it, then the branches the jobs
-/// rest on.
+/// One test a scene, each as the example builds it, then the branches the scenes rest on.
 /// </summary>
-public class JobTests {
+public class SceneTests {
 	private static string text (Component c, string strPath) {
 		return c.transform.FindChild (strPath).GetComponent<UILabel> ().text;
 	}
