@@ -197,13 +197,13 @@ public class StoryOp : MonoBehaviour {
 		textChange(changeText[2]);				//テキスト切り替え
 		yield return new WaitForSeconds(fTextScreenTime);
 
-		//テキストをフェードイン
-		textFadeIn();
+		//テキストをフェードアウト
+		textFadeOut();
 		yield return new WaitForSeconds(1.2f);
 		//テキストを切り替える
 		textChange(changeText[3]);
-		//テキストをフェードアウト
-		textFadeOut();
+		//テキストをフェードイン
+		textFadeIn();
 		yield return new WaitForSeconds(1.2f);
 		yield return new WaitForSeconds(fTextScreenTime);
 
@@ -216,8 +216,8 @@ public class StoryOp : MonoBehaviour {
 		textChange(changeText[4]);				//テキスト切り替え
 		yield return new WaitForSeconds(fTextScreenTime);
 
-		//テキストをフェードイン
-		textFadeIn();
+		//テキストをフェードアウト
+		textFadeOut();
 		yield return new WaitForSeconds(1.2f);
 
 		//フラッシュ演出
@@ -249,11 +249,11 @@ public class StoryOp : MonoBehaviour {
 
 		goText.transform.localPosition = new Vector3(0f,-245f,0f);
 		textChange(changeText[5]);				//テキスト切り替え
-		textFadeOut();
+		textFadeIn();
 		yield return new WaitForSeconds(1.2f + fTextScreenTime);
 
-		//テキストをフェードイン
-		textFadeIn();
+		//テキストをフェードアウト
+		textFadeOut();
 		yield return new WaitForSeconds(1.2f);
 
 		//フラッシュ演出
@@ -262,7 +262,7 @@ public class StoryOp : MonoBehaviour {
 		// on its own timer.
 		StartCoroutine( waitForRainSE("DOWN") );
 		textChange(changeText[6]);
-		textFadeOut();
+		textFadeIn();
 		StartCoroutine("waitForRainColorFadeIn");
 		yield return new WaitForSeconds(1.2f + fTextScreenTime);
 		Gm.startFadeInOut();					//フェードイン開始
@@ -281,8 +281,8 @@ public class StoryOp : MonoBehaviour {
 		Destroy (gameObject);
 	}
 
-	//テキストフェードアウト
-	void textFadeOut(){
+	//テキストフェードイン
+	void textFadeIn(){
 		// Alpha is set to full at once, then the tween runs from 0 to 1, so the start of the fade
 		// drives the visible value.
 		uilText.color = new Color32(255,255,255,255);
@@ -293,8 +293,8 @@ public class StoryOp : MonoBehaviour {
 		goText.GetComponent<TweenAlpha>().enabled = true;
 	}
 	
-	//テキストフェードイン
-	void textFadeIn(){
+	//テキストフェードアウト
+	void textFadeOut(){
 		uilText.color = new Color32(255,255,255,0);
 		goText.GetComponent<TweenAlpha>().enabled = false;
 		goText.GetComponent<TweenAlpha>().from = 1f;
