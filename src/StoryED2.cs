@@ -211,7 +211,7 @@ public class StoryED2 : StoryED {
 		case 21:
 			// Case 21 fades and turns off the rain particles and lowers rain sound at the same
 			// time.
-			StartCoroutine("waitForRainColorFadeIn");
+			StartCoroutine("waitForRainColorFadeOut");
 			StartCoroutine(waitForRainSE("DOWN"));
 			thunder();
 			fadeInImageChange("4");
@@ -277,7 +277,7 @@ public class StoryED2 : StoryED {
 	/// Steps rain alpha from 60 down to 5 in six 0.1 second steps, then hides the rain particles
 	/// after 0.6 seconds.
 	/// </summary>
-	private IEnumerator waitForRainColorFadeIn () {
+	private IEnumerator waitForRainColorFadeOut () {
 		psRainParticle.startColor = new Color32(255, 255, 255, 60);
 		yield return new WaitForSeconds (0.1f);
 		psRainParticle.startColor = new Color32(255, 255, 255, 50);

@@ -125,7 +125,7 @@ public class StoryOp : MonoBehaviour {
 	}
 
 	//雨パーティクルカラー管理
-	IEnumerator waitForRainColorFadeIn(){
+	IEnumerator waitForRainColorFadeOut(){
 		// Steps alpha from 60 down to 5 in 0.1 second steps, about 0.6 seconds in all, then turns
 		// off the rain particles.
 		psRainParticle.startColor = new Color32(255,255,255,60);
@@ -263,7 +263,7 @@ public class StoryOp : MonoBehaviour {
 		StartCoroutine( waitForRainSE("DOWN") );
 		textChange(changeText[6]);
 		textFadeIn();
-		StartCoroutine("waitForRainColorFadeIn");
+		StartCoroutine("waitForRainColorFadeOut");
 		yield return new WaitForSeconds(1.2f + fTextScreenTime);
 		Gm.startFadeInOut();					//フェードイン開始
 		yield return new WaitForSeconds(fFadeHalfTime);
