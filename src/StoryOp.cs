@@ -272,7 +272,7 @@ public class StoryOp : MonoBehaviour {
 		imageActive(goImage1);
 		textChange(changeText[7]);
 		Gm.setOneShot("baby");
-		yield return new WaitForSeconds(1.2f + fTextScreenTime);
+		yield return new WaitForSeconds(fFadeHalfTime + fTextScreenTime);
 		Gm.startFadeInOut();					//フェードイン開始
 		yield return new WaitForSeconds(fFadeHalfTime);
 
